@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.MultiTenancy;
 using Microsoft.Extensions.Configuration;
-using Volo.Abp.Http.Client;
 
 namespace EvviRel.TenantAwareIdentityClientConfiguration.Services;
 
