@@ -18,7 +18,6 @@ public class TenantIdentityClientServiceTests
         {
             ["IdentityClients:Default:ClientId"] = "host-default",
             ["IdentityClients:Api:ClientId"] = "host-api",
-            ["IdentityClients:Api:GrantType"] = "client_credentials",
             ["Tenants:0:Id"] = Acme,
             ["Tenants:0:Name"] = "acme",
             ["Tenants:1:Id"] = Bare,
