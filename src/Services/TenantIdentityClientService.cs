@@ -72,7 +72,7 @@ public class TenantIdentityClientService : ITenantIdentityClientService, ITransi
         };
     }
 
-    private Configuration.TenantIdentityClientConfiguration GetTenantConfiguration(string tenantName, string clientName)
+    private Configuration.TenantIdentityClientConfiguration? GetTenantConfiguration(string tenantName, string clientName)
     {
         var section = _configuration.GetSection($"TenantIdentityClients:{tenantName}:{clientName}");
         if (!section.Exists())
@@ -82,7 +82,7 @@ public class TenantIdentityClientService : ITenantIdentityClientService, ITransi
         
         if (!section.Exists())
         {
-            return null!;
+            return null;
         }
 
         return new Configuration.TenantIdentityClientConfiguration
